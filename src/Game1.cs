@@ -16,10 +16,10 @@ namespace Dragonflamehighschool
     public partial class Game1 : Microsoft.Xna.Framework.Game
     {
         /// <summary>
-        /// Indexed by (int)PlayerIndex, so the array holds one slot per index from One through
-        /// Four; adding a player index beyond Four would fall outside it.
+        /// Indexed by player.index, 1 to 4 for PlayerIndex One to Four ((int)PlayerIndex.Four is
+        /// 3), so slot 0 is unused; adding a player index beyond Four would fall outside it.
         /// </summary>
-        private GamePadState[] gamePadStates = new GamePadState[(int)PlayerIndex.Four + 1];
+        private GamePadState[] gamePadStates = new GamePadState[(int)PlayerIndex.Four + 2];
 
 		#region Fields
 
@@ -246,6 +246,8 @@ namespace Dragonflamehighschool
             // Width and height must be set before ApplyChanges; setting them afterwards would not
             // resize the 640×480 back buffer until another apply.
             graphics.ApplyChanges();
+            // Update's base call relies on this component for the sign-in screen.
+            Components.Add(new GamerServicesComponent(this));
         }
 
         protected override void Initialize()
@@ -385,8 +387,33 @@ namespace Dragonflamehighschool
         public void StatusInit()
         {
             // Loops over player.stageenemy, so nothing runs when that count is zero or negative.
+            // Hp, ap, dp and gold grow with the stage; the enemies start spread over the right
+            // of the floor band.
             for (int i = 0; i < player.stageenemy; i++)
             {
+                enemy[i].state = 1;
+                enemy[i].enemyno = 1 + (player.stage + i) % 6;
+                enemy[i].mhp = 12 + 4 * player.stage;
+                enemy[i].ap = 8 + 2 * player.stage;
+                enemy[i].dp = 2 + player.stage;
+                enemy[i].gold = 10 + 5 * player.stage;
+                enemy[i].x = 320 + (i * 83) % 240;
+                enemy[i].oy = MinY + (i * 67) % (MaxY - MinY);
+                enemy[i].y = enemy[i].oy;
+                enemy[i].dir = 2;
+
+                // Stages 3, 4, 7 and 10 keep their boss in enemy[0] as enemyno 0, the kind that
+                // the stage switch checks there.
+                if (i == 0 && (player.stage == 3 || player.stage == 4 || player.stage == 7 || player.stage == 10))
+                {
+                    enemy[i].enemyno = 0;
+                    enemy[i].mhp *= 3;
+                    enemy[i].ap += 4;
+                    enemy[i].gold *= 5;
+                    enemy[i].x = 480;
+                }
+
+                enemy[i].hp = enemy[i].mhp;
             }
         }
     }
