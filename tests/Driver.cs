@@ -137,6 +137,22 @@ namespace Game.Tests
             Until(() => (int)Field("frame") > 51 && P("alpha1") == 0, 300);
         }
 
+        /// <summary>
+        /// Takes the stage's enemies away, for a test of something else.
+        /// </summary>
+        public void ClearEnemies()
+        {
+            foreach (object enemy in Pool("enemy"))
+            {
+                Set(enemy, "state", 0);
+            }
+        }
+
+        public int Frame
+        {
+            get { return (int)Field("frame"); }
+        }
+
         public void Dispose()
         {
             keys.Clear();

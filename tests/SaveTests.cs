@@ -98,6 +98,38 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void PauseResumesAndQuitSavesAndReturnsToTheTitle()
+        {
+            using (Driver game = new Driver())
+            {
+                game.StartPlay();
+                game.Hold(1, Keys.Enter);
+                Assert.Equal(1, game.P("pausef"));
+                Assert.Equal(1, game.P("pauseno"));
+                int frame = game.Frame;
+                game.Hold(10);
+                Assert.Equal(frame, game.Frame);
+                game.Hold(1, Keys.Enter);
+                Assert.Equal(0, game.P("pausef"));
+
+                game.Hold(1);
+                game.Hold(1, Keys.Enter);
+                game.Hold(25);
+                game.Hold(1, Keys.Down);
+                game.Hold(15);
+                game.Hold(1, Keys.Down);
+                Assert.Equal(3, game.P("pauseno"));
+                game.SetP("gold", 55);
+                game.Hold(1);
+                game.Hold(1, Keys.Enter);
+                Assert.Equal(3, game.P("clearf"));
+                game.Until(() => game.P("mode") == 0, 100);
+                Assert.Equal(0, game.P("pausef"));
+                Assert.Equal(55, ReadSave(game).goldmax);
+            }
+        }
+
+        [Fact]
         public void ZInTheCreditsSavesAndReturnsToTheTitle()
         {
             using (Driver game = new Driver())

@@ -17,7 +17,7 @@ sizes = {"title": (640, 480), "field0": (640, 480), "titlet": (400, 80), "presss
          "hpgauge": (100, 8), "hpgauge2": (100, 8), "hp": (24, 8), "score": (120, 16),
          "stage": (160, 40), "stagee": (160, 40), "pause": (240, 120), "pausee": (240, 120),
          "operation": (320, 100), "operatione": (320, 100), "shopso": (48, 16), "save": (160, 32),
-         "savee": (160, 32), "lyrics": (400, 60), "theend": (320, 80)}
+         "savee": (160, 32), "lyrics": (400, 240), "theend": (320, 80)}
 for name in names:
     if re.fullmatch(r"chara\d?", name):
         sizes[name] = (512, 256)
