@@ -85,8 +85,9 @@ namespace Dragonflamehighschool
                 player.y = player.oy;
             }
 
-            // The right edge leads on once the stage's enemies are beaten, the left edge back
-            // from stage 2 on; UpdateInput then switches the stage.
+            // Walking off the right edge leads on once the stage's enemies are beaten, off the
+            // left edge back from stage 2 on; a knock-back only stops at the edge. UpdateInput
+            // then switches the stage.
             if (player.x > MaxX)
             {
                 player.x = MaxX;
@@ -100,7 +101,7 @@ namespace Dragonflamehighschool
                     }
                 }
 
-                if (left == 0)
+                if (left == 0 && player.damagef == 0)
                 {
                     player.clearf = 1;
                     player.clearframe = frame;
@@ -110,7 +111,7 @@ namespace Dragonflamehighschool
             {
                 player.x = MinX;
 
-                if (player.stage >= 2)
+                if (player.stage >= 2 && player.damagef == 0)
                 {
                     player.clearf = 2;
                     player.clearframe = frame;

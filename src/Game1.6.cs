@@ -38,9 +38,10 @@ namespace Dragonflamehighschool
                     }
                     enemy[i].y = enemy[i].oy;
 
-                    // In reach it hits at most once a second, and not while the player is still
-                    // hurt from a hit.
-                    if (Math.Abs(enemy[i].x - player.x) <= 44 && Math.Abs(enemy[i].oy - player.oy) < 8 && player.damagef == 0 && frame - enemy[i].attackframe > 60)
+                    // In reach it hits once in a second and a half at most. No enemy hits while
+                    // the player is hurt from a hit (30 frames) nor for 30 frames after, so that
+                    // a crowd leaves the player room to fight back.
+                    if (Math.Abs(enemy[i].x - player.x) <= 44 && Math.Abs(enemy[i].oy - player.oy) < 8 && frame - player.damageframe > 60 && frame - enemy[i].attackframe > 90)
                     {
                         enemy[i].attackframe = frame;
 
@@ -122,12 +123,13 @@ namespace Dragonflamehighschool
         }
 
         /// <summary>
-        /// One hit on an enemy, pushed back a little; at hp 0 it goes and gives its gold and
-        /// score.
+        /// One hit on an enemy, pushed back a little and kept from hitting back for a while; at
+        /// hp 0 it goes and gives its gold and score.
         /// </summary>
         private void HitEnemy(int i)
         {
             enemy[i].hp -= Math.Max(1, player.ap - enemy[i].dp);
+            enemy[i].attackframe = frame;
 
             if (enemy[i].x > player.x)
             {

@@ -394,7 +394,7 @@ namespace Dragonflamehighschool
                 enemy[i].state = 1;
                 enemy[i].enemyno = 1 + (player.stage + i) % 6;
                 enemy[i].mhp = 12 + 4 * player.stage;
-                enemy[i].ap = 8 + 2 * player.stage;
+                enemy[i].ap = 7 + 2 * player.stage;
                 enemy[i].dp = 2 + player.stage;
                 enemy[i].gold = 10 + 5 * player.stage;
                 enemy[i].x = 320 + (i * 83) % 240;

@@ -62,8 +62,8 @@ namespace Game.Tests
                 Driver.Set(enemy, "attackframe", 0);
                 game.Until(() => game.P("hp") < 50, 300);
 
-                // ap 10 against dp 6 takes 4, with a knock-back.
-                Assert.Equal(46, game.P("hp"));
+                // ap 9 against dp 6 takes 3, with a knock-back.
+                Assert.Equal(47, game.P("hp"));
                 Assert.Equal(1, game.P("damagef"));
                 Assert.Equal(Driver.Float(enemy, "oy"), Driver.Float(game.Player, "oy"));
                 float x = Driver.Float(game.Player, "x");
@@ -75,7 +75,7 @@ namespace Game.Tests
                 game.Hold(1, Keys.X);
                 Assert.Equal(0, game.P("attackf"));
                 game.Hold(20);
-                Assert.Equal(46, game.P("hp"));
+                Assert.Equal(47, game.P("hp"));
                 game.Until(() => game.P("damagef") == 0, 20);
 
                 OneEnemy(game, 40, 0);
@@ -97,6 +97,7 @@ namespace Game.Tests
                 game.StartPlay();
                 game.SetP("stage", 5);
                 game.SetP("hp", 1);
+                game.SetP("damageframe", -100);
                 object enemy = OneEnemy(game, 20, 0);
                 Driver.Set(enemy, "attackframe", -100);
                 game.Hold(1);
