@@ -148,6 +148,16 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>
+        /// Beats the stage and walks off its right edge until the next stage is in play.
+        /// </summary>
+        public void WalkOffTheRightEdge()
+        {
+            ClearEnemies();
+            Until(() => P("clearf") == 1, 300, Keys.Right);
+            Until(() => P("clearf") == 0, 100);
+        }
+
         public int Frame
         {
             get { return (int)Field("frame"); }

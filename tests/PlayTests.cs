@@ -158,9 +158,7 @@ namespace Game.Tests
             using (Driver game = new Driver())
             {
                 game.StartPlay();
-                game.ClearEnemies();
-                game.Until(() => game.P("clearf") == 1, 300, Keys.Right);
-                game.Until(() => game.P("clearf") == 0, 100);
+                game.WalkOffTheRightEdge();
                 Assert.Equal(2, game.P("stage"));
                 Assert.Equal(13, Driver.Float(game.Player, "x"));
 

@@ -11,9 +11,7 @@ namespace Game.Tests
             using (Driver game = new Driver())
             {
                 game.StartPlay();
-                game.ClearEnemies();
-                game.Until(() => game.P("clearf") == 1, 300, Keys.Right);
-                game.Until(() => game.P("clearf") == 0, 100);
+                game.WalkOffTheRightEdge();
                 Assert.Equal(2, game.P("stage"));
                 game.ClearEnemies();
                 game.SetP("gold", 1000);
