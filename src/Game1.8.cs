@@ -29,7 +29,7 @@ namespace Dragonflamehighschool
                 }
                 else
                 {
-                    spriteBatch.Draw(player.lang == 1 ? Tex_menu1e : Tex_menu1, new Vector2(240, 300), fade);
+                    spriteBatch.Draw(Lang(Tex_menu1, Tex_menu1e), new Vector2(240, 300), fade);
                     DrawCursor(220, 300 + (player.cursorf - 1) * 32, fade);
                     // Tex_language has the Japanese choice on its top half and English below.
                     spriteBatch.Draw(Tex_language, new Vector2(410, 332), new Rectangle(0, player.lang * 32, 160, 32), fade);
@@ -39,15 +39,15 @@ namespace Dragonflamehighschool
             {
                 if (player.storyf == 1)
                 {
-                    spriteBatch.Draw(player.lang == 1 ? Tex_story1e : Tex_story1, Vector2.Zero, fade);
+                    spriteBatch.Draw(Lang(Tex_story1, Tex_story1e), Vector2.Zero, fade);
                 }
                 else if (player.storyf == 10)
                 {
-                    spriteBatch.Draw(player.lang == 1 ? Tex_story2e : Tex_story2, Vector2.Zero, fade);
+                    spriteBatch.Draw(Lang(Tex_story2, Tex_story2e), Vector2.Zero, fade);
                 }
                 else if (player.storyf == 2)
                 {
-                    spriteBatch.Draw(player.lang == 1 ? Tex_ending01e : Tex_ending01, new Vector2(160, 216), fade);
+                    spriteBatch.Draw(Lang(Tex_ending01, Tex_ending01e), new Vector2(160, 216), fade);
                 }
             }
             else if (player.mode == 1)
@@ -94,9 +94,13 @@ namespace Dragonflamehighschool
                 {
                     cell = 16 + (player.attackf - 1) % 8;
                 }
+                else if (player.jumpf == 1 && player.g > 0)
+                {
+                    cell = 8;
+                }
                 else if (player.jumpf == 1)
                 {
-                    cell = player.g > 0 ? 8 : 9;
+                    cell = 9;
                 }
                 else if (player.runf == 1)
                 {
@@ -107,7 +111,7 @@ namespace Dragonflamehighschool
                 spriteBatch.Draw(Tex_upper, Vector2.Zero, fade);
 
                 // The status: hp as a gauge filled by hp over mhp, then gold; the score apart.
-                spriteBatch.Draw(player.lang == 1 ? Tex_statuse : Tex_status, new Vector2(8, 8), fade);
+                spriteBatch.Draw(Lang(Tex_status, Tex_statuse), new Vector2(8, 8), fade);
                 spriteBatch.Draw(Tex_hp, new Vector2(16, 20), fade);
                 spriteBatch.Draw(Tex_hpgauge, new Vector2(44, 20), fade);
                 spriteBatch.Draw(Tex_hpgauge2, new Vector2(44, 20), new Rectangle(0, 0, 100 * player.hp / player.mhp, 8), fade);
@@ -116,22 +120,22 @@ namespace Dragonflamehighschool
 
                 if (player.alpha1 > 0)
                 {
-                    spriteBatch.Draw(player.lang == 1 ? Tex_stagee : Tex_stage, new Vector2(220, 200), Fade(player.alpha1));
+                    spriteBatch.Draw(Lang(Tex_stage, Tex_stagee), new Vector2(220, 200), Fade(player.alpha1));
                     DrawNumber(player.stage, 390, 212, Fade(player.alpha1));
                 }
 
                 if (player.pausef == 1)
                 {
-                    spriteBatch.Draw(player.lang == 1 ? Tex_pausee : Tex_pause, new Vector2(200, 100), fade);
+                    spriteBatch.Draw(Lang(Tex_pause, Tex_pausee), new Vector2(200, 100), fade);
                     DrawCursor(184, 112 + (player.pauseno - 1) * 32, fade);
-                    spriteBatch.Draw(player.lang == 1 ? Tex_operatione : Tex_operation, new Vector2(160, 240), fade);
+                    spriteBatch.Draw(Lang(Tex_operation, Tex_operatione), new Vector2(160, 240), fade);
                 }
 
                 if (player.shopf >= 1 && player.shopf <= 5)
                 {
                     Texture2D[] shop = { Tex_shop01, Tex_shop02, Tex_shop03, Tex_shop04, Tex_shop05 };
                     Texture2D[] shope = { Tex_shop01e, Tex_shop02e, Tex_shop03e, Tex_shop04e, Tex_shop05e };
-                    spriteBatch.Draw(player.lang == 1 ? shope[player.shopf - 1] : shop[player.shopf - 1], new Vector2(120, 90), fade);
+                    spriteBatch.Draw(Lang(shop[player.shopf - 1], shope[player.shopf - 1]), new Vector2(120, 90), fade);
                     DrawCursor(104, 106 + (player.shopmenuno - 1) * 32, fade);
 
                     // Shop 1 sells skills 1 to 4 and shop 4 skills 5 to 8, on entries 1 to 4.
@@ -155,7 +159,7 @@ namespace Dragonflamehighschool
 
                 if (player.savedf == 1)
                 {
-                    spriteBatch.Draw(player.lang == 1 ? Tex_savee : Tex_save, new Vector2(460, 440), fade);
+                    spriteBatch.Draw(Lang(Tex_save, Tex_savee), new Vector2(460, 440), fade);
                 }
             }
             else if (player.mode == 3)
@@ -163,11 +167,8 @@ namespace Dragonflamehighschool
                 spriteBatch.Draw(Tex_field0, Vector2.Zero, fade);
                 DrawChara(Tex_chara, player, 4 + player.animef, fade);
 
-                Texture2D[] ending = { Tex_ending01, Tex_ending02, Tex_ending03, Tex_ending04, Tex_ending05, Tex_ending06, Tex_ending07 };
-                if (player.lang == 1)
-                {
-                    ending = new Texture2D[] { Tex_ending01e, Tex_ending02e, Tex_ending03e, Tex_ending04e, Tex_ending05e, Tex_ending06, Tex_ending07 };
-                }
+                // Lines 06 and 07 have no English art.
+                Texture2D[] ending = { Lang(Tex_ending01, Tex_ending01e), Lang(Tex_ending02, Tex_ending02e), Lang(Tex_ending03, Tex_ending03e), Lang(Tex_ending04, Tex_ending04e), Lang(Tex_ending05, Tex_ending05e), Tex_ending06, Tex_ending07 };
                 byte[] endingalpha = { player.alpha5, player.alpha6, player.alpha7, player.alpha8, player.alpha9, player.alpha10, player.alpha11 };
                 for (int i = 0; i < ending.Length; i++)
                 {
@@ -187,6 +188,18 @@ namespace Dragonflamehighschool
             spriteBatch.End();
 
             base.Draw(gameTime);
+        }
+
+        /// <summary>
+        /// The English art in place of the Japanese when lang is 1.
+        /// </summary>
+        private Texture2D Lang(Texture2D japanese, Texture2D english)
+        {
+            if (player.lang == 1)
+            {
+                return english;
+            }
+            return japanese;
         }
 
         /// <summary>
