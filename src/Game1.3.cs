@@ -744,6 +744,7 @@ namespace Dragonflamehighschool
                         player.startf = 0;
                         player.storyf = 0;
                         frame = 0;
+                        player.keyframe = 0;
 
                         player.score = 0;
 

@@ -135,6 +135,9 @@ namespace Game.Tests
             using (Driver game = new Driver())
             {
                 game.StartPlay();
+                // Late in a long play a shop's cursor leaves keyframe high; frame restarts at the title.
+                game.SetField("frame", 5000);
+                game.SetP("keyframe", 5000);
                 // The stage after 17 ends the game: the ending story page, then the credits.
                 game.SetP("stage", 17);
                 game.SetP("clearf", 1);
@@ -153,6 +156,8 @@ namespace Game.Tests
                 Assert.Equal(4321, ReadSave(game).goldmax);
                 Assert.Equal(18, ReadSave(game).highstagemax);
                 game.Until(() => game.P("mode") == 0, 100);
+                Assert.Equal(1, game.P("cursorf"));
+                game.Until(() => game.P("cursorf") == 2, 40, Keys.Down);
             }
         }
     }
