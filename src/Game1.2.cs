@@ -200,29 +200,30 @@ namespace Dragonflamehighschool
                 player.index = 1;
                 // A pad with no signed-in profile brings up the sign-in screen asking for one
                 // profile, with online profiles not required. The check runs every frame the pad
-                // is active, so it repeats while the player stays signed out.
-                if (null == Gamer.SignedInGamers[PlayerIndex.One]) Guide.ShowSignIn(1, false);
+                // is active, so it repeats while the player stays signed out, but only once the
+                // Guide is closed: asking again while it shows would throw.
+                if (null == Gamer.SignedInGamers[PlayerIndex.One] && !Guide.IsVisible) Guide.ShowSignIn(1, false);
             }
             if (!(gamePadStates[2].DPad.Up != ButtonState.Pressed && !(gamePadStates[2].ThumbSticks.Left.Y > 0 && gamePadStates[2].ThumbSticks.Left.X == 0)
                 && gamePadStates[2].DPad.Down != ButtonState.Pressed && !(gamePadStates[2].ThumbSticks.Left.Y < 0 && gamePadStates[2].ThumbSticks.Left.X == 0)
                 && gamePadStates[2].Buttons.A != ButtonState.Pressed && gamePadStates[2].Buttons.Start != ButtonState.Pressed))
             {
                 player.index = 2;
-                if (null == Gamer.SignedInGamers[PlayerIndex.Two]) Guide.ShowSignIn(1, false);
+                if (null == Gamer.SignedInGamers[PlayerIndex.Two] && !Guide.IsVisible) Guide.ShowSignIn(1, false);
             }
             if (!(gamePadStates[3].DPad.Up != ButtonState.Pressed && !(gamePadStates[3].ThumbSticks.Left.Y > 0 && gamePadStates[3].ThumbSticks.Left.X == 0)
                 && gamePadStates[3].DPad.Down != ButtonState.Pressed && !(gamePadStates[3].ThumbSticks.Left.Y < 0 && gamePadStates[3].ThumbSticks.Left.X == 0)
                 && gamePadStates[3].Buttons.A != ButtonState.Pressed && gamePadStates[3].Buttons.Start != ButtonState.Pressed))
             {
                 player.index = 3;
-                if (null == Gamer.SignedInGamers[PlayerIndex.Three]) Guide.ShowSignIn(1, false);
+                if (null == Gamer.SignedInGamers[PlayerIndex.Three] && !Guide.IsVisible) Guide.ShowSignIn(1, false);
             }
             if (!(gamePadStates[4].DPad.Up != ButtonState.Pressed && !(gamePadStates[4].ThumbSticks.Left.Y > 0 && gamePadStates[4].ThumbSticks.Left.X == 0)
                 && gamePadStates[4].DPad.Down != ButtonState.Pressed && !(gamePadStates[4].ThumbSticks.Left.Y < 0 && gamePadStates[4].ThumbSticks.Left.X == 0)
                 && gamePadStates[4].Buttons.A != ButtonState.Pressed && gamePadStates[4].Buttons.Start != ButtonState.Pressed))
             {
                 player.index = 4;
-                if (null == Gamer.SignedInGamers[PlayerIndex.Four]) Guide.ShowSignIn(1, false);
+                if (null == Gamer.SignedInGamers[PlayerIndex.Four] && !Guide.IsVisible) Guide.ShowSignIn(1, false);
             }
             // While paused, frame and both animation counters stop and only pauseframe advances.
             // Animations freeze on their current phase, and the save-notice timer below also

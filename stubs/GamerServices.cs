@@ -32,6 +32,14 @@ namespace Microsoft.Xna.Framework.GamerServices
     public static class Guide
     {
         /// <summary>
+        /// Whether the sign-in screen is showing; this stand-in never shows it.
+        /// </summary>
+        public static bool IsVisible
+        {
+            get { return false; }
+        }
+
+        /// <summary>
         /// Would show the sign-in screen; there is no sign-in service here, so nothing shows.
         /// </summary>
         public static void ShowSignIn(int paneCount, bool onlineOnly)
