@@ -7,7 +7,7 @@ import hashlib, os, re, struct, zlib
 
 here = os.path.dirname(os.path.abspath(__file__))
 content = os.path.join(here, "..", "src", "Content")
-source = open(os.path.join(here, "..", "src", "Game1.2.cs"), encoding="utf-8").read()
+source = open(os.path.join(here, "..", "src", "Game1.ContentAndUpdate.cs"), encoding="utf-8").read()
 names = re.findall(r'Content\.Load<Texture2D>\("([^"]+)"\)', source)
 
 # Sizes that Draw's source rectangles and layout rely on; any other texture is 32x32.
