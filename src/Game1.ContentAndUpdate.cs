@@ -181,7 +181,6 @@ namespace Dragonflamehighschool
         /// </summary>
         protected override void Update(GameTime gameTime)
         {
-            float elapsed = (float)gameTime.ElapsedGameTime.TotalSeconds;
             // Slots 1 to 4 match PlayerIndex One to Four. Slot 0 of gamePadStates is never written
             // here.
             gamePadStates[1] = GamePad.GetState(PlayerIndex.One);

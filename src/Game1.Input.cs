@@ -882,7 +882,7 @@ namespace Dragonflamehighschool
                                     player.startf = 0;
                                 }
                             }
-                            else if (player.clearf == 2 == true)
+                            else if (player.clearf == 2)
                             {
                                 player.x = MaxX;
                                 player.ox = MaxX;
