@@ -32,14 +32,14 @@ namespace Dragonflamehighschool
                     // dashkey works as a press latch. It is cleared only when Z, A and Start are
                     // all up, so holding the button from the load step cannot also confirm the
                     // menu choice.
-                    if (!keyboardState.IsKeyDown(Microsoft.Xna.Framework.Input.Keys.Z) && (gamePadStates[player.index].Buttons.A != ButtonState.Pressed && gamePadStates[player.index].Buttons.Start != ButtonState.Pressed))
+                    if (!keyboardState.IsKeyDown(Keys.Z) && (gamePadStates[player.index].Buttons.A != ButtonState.Pressed && gamePadStates[player.index].Buttons.Start != ButtonState.Pressed))
                     {
                         player.dashkey = 0;
                     }
 
                     // Confirmation is ignored until the fade-in has reached full alpha. At +5 per
                     // frame, that takes 51 frames from 0.
-                    if ((keyboardState.IsKeyDown(Microsoft.Xna.Framework.Input.Keys.Z) && player.alpha >= 255) || (gamePadStates[player.index].Buttons.A == ButtonState.Pressed && player.alpha >= 255) || (gamePadStates[player.index].Buttons.Start == ButtonState.Pressed && player.alpha >= 255))
+                    if ((keyboardState.IsKeyDown(Keys.Z) && player.alpha >= 255) || (gamePadStates[player.index].Buttons.A == ButtonState.Pressed && player.alpha >= 255) || (gamePadStates[player.index].Buttons.Start == ButtonState.Pressed && player.alpha >= 255))
                     {
                         SignedInGamer signedInGamer = null;
                         // player.index 1–4 maps to PlayerIndex One–Four. Any other value leaves
@@ -65,7 +65,7 @@ namespace Dragonflamehighschool
                         // selector in "load" mode. Keyboard Z is accepted even when no gamer is
                         // signed in for the pad. dashkey is set so the same press does not then
                         // start the game.
-                        if ((player.loadf == 0 && signedInGamer != null) || (player.loadf == 0 && keyboardState.IsKeyDown(Microsoft.Xna.Framework.Input.Keys.Z)))
+                        if ((player.loadf == 0 && signedInGamer != null) || (player.loadf == 0 && keyboardState.IsKeyDown(Keys.Z)))
                         {
                             soundBank.GetCue("pause").Play();
 
@@ -181,7 +181,7 @@ namespace Dragonflamehighschool
                     {
                         // The double negation reads as "Right key or D-pad right or stick pushed
                         // right". The same form is used for every direction test in this method.
-                        if (!(!keyboardState.IsKeyDown(Microsoft.Xna.Framework.Input.Keys.Right) && gamePadStates[player.index].DPad.Right != ButtonState.Pressed && !(gamePadStates[player.index].ThumbSticks.Left.X > 0)))
+                        if (!(!keyboardState.IsKeyDown(Keys.Right) && gamePadStates[player.index].DPad.Right != ButtonState.Pressed && !(gamePadStates[player.index].ThumbSticks.Left.X > 0)))
                         {
                             if (player.lang == 0)
                             {
@@ -192,7 +192,7 @@ namespace Dragonflamehighschool
                                 player.keyframe = frame;
                             }
                         }
-                        else if (!(!keyboardState.IsKeyDown(Microsoft.Xna.Framework.Input.Keys.Left) && gamePadStates[player.index].DPad.Left != ButtonState.Pressed && !(gamePadStates[player.index].ThumbSticks.Left.X < 0)))
+                        else if (!(!keyboardState.IsKeyDown(Keys.Left) && gamePadStates[player.index].DPad.Left != ButtonState.Pressed && !(gamePadStates[player.index].ThumbSticks.Left.X < 0)))
                         {
                             if (player.lang == 1)
                             {
@@ -214,7 +214,7 @@ namespace Dragonflamehighschool
                             // Menu up and down need the stick's X to be exactly 0, so a diagonal
                             // tilt does not move the cursor. In-game movement below has no such
                             // condition.
-                            if (!(!keyboardState.IsKeyDown(Microsoft.Xna.Framework.Input.Keys.Up) && gamePadStates[player.index].DPad.Up != ButtonState.Pressed && !(gamePadStates[player.index].ThumbSticks.Left.Y > 0 && gamePadStates[player.index].ThumbSticks.Left.X == 0)))
+                            if (!(!keyboardState.IsKeyDown(Keys.Up) && gamePadStates[player.index].DPad.Up != ButtonState.Pressed && !(gamePadStates[player.index].ThumbSticks.Left.Y > 0 && gamePadStates[player.index].ThumbSticks.Left.X == 0)))
                             {
                                 if (player.cursorf >= 2 && player.cursorf <= 3)
                                 {
@@ -224,7 +224,7 @@ namespace Dragonflamehighschool
                                     soundBank.GetCue("cursor").Play();
                                 }
                             }
-                            else if (!(!keyboardState.IsKeyDown(Microsoft.Xna.Framework.Input.Keys.Down) && gamePadStates[player.index].DPad.Down != ButtonState.Pressed && !(gamePadStates[player.index].ThumbSticks.Left.Y < 0 && gamePadStates[player.index].ThumbSticks.Left.X == 0)))
+                            else if (!(!keyboardState.IsKeyDown(Keys.Down) && gamePadStates[player.index].DPad.Down != ButtonState.Pressed && !(gamePadStates[player.index].ThumbSticks.Left.Y < 0 && gamePadStates[player.index].ThumbSticks.Left.X == 0)))
                             {
                                 if (player.cursorf >= 1 && player.cursorf <= 2)
                                 {
@@ -285,7 +285,7 @@ namespace Dragonflamehighschool
                         player.alpha += 5;
                     }
 
-                    if ((keyboardState.IsKeyDown(Microsoft.Xna.Framework.Input.Keys.Z) && player.alpha >= 255) || (gamePadStates[player.index].Buttons.A == ButtonState.Pressed && player.alpha >= 255))
+                    if ((keyboardState.IsKeyDown(Keys.Z) && player.alpha >= 255) || (gamePadStates[player.index].Buttons.A == ButtonState.Pressed && player.alpha >= 255))
                     {
                         player.startf = 1;
 
@@ -697,7 +697,7 @@ namespace Dragonflamehighschool
                         player.alpha += 5;
                     }
 
-                    if ((keyboardState.IsKeyDown(Microsoft.Xna.Framework.Input.Keys.Z) && player.alpha >= 255) || (gamePadStates[player.index].Buttons.A == ButtonState.Pressed && player.alpha >= 255))
+                    if ((keyboardState.IsKeyDown(Keys.Z) && player.alpha >= 255) || (gamePadStates[player.index].Buttons.A == ButtonState.Pressed && player.alpha >= 255))
                     {
                         if (player.startf == 0)
                         {
@@ -1133,7 +1133,7 @@ namespace Dragonflamehighschool
                 // shop is open.
                 if (frame > 50 && player.shopf == 0)
                 {
-                    if (keyboardState.IsKeyDown(Microsoft.Xna.Framework.Input.Keys.V) || gamePadStates[player.index].Buttons.B == ButtonState.Pressed)
+                    if (keyboardState.IsKeyDown(Keys.V) || gamePadStates[player.index].Buttons.B == ButtonState.Pressed)
                     {
                     }
                     else
@@ -1141,7 +1141,7 @@ namespace Dragonflamehighschool
                         player.Bkey = 0;
                     }
 
-                    if (keyboardState.IsKeyDown(Microsoft.Xna.Framework.Input.Keys.Z) || gamePadStates[player.index].Buttons.A == ButtonState.Pressed)
+                    if (keyboardState.IsKeyDown(Keys.Z) || gamePadStates[player.index].Buttons.A == ButtonState.Pressed)
                     {
                     }
                     else
@@ -1152,8 +1152,8 @@ namespace Dragonflamehighschool
                     // Releasing every attack button ends a charge. The hold counters reset, a heal
                     // charge (attackf 10) is cancelled, and a full ranged charge (attackf 12)
                     // fires now.
-                    if (keyboardState.IsKeyDown(Microsoft.Xna.Framework.Input.Keys.X) || gamePadStates[player.index].Buttons.X == ButtonState.Pressed || gamePadStates[player.index].Buttons.RightShoulder == ButtonState.Pressed ||
-                        keyboardState.IsKeyDown(Microsoft.Xna.Framework.Input.Keys.C) || gamePadStates[player.index].Buttons.Y == ButtonState.Pressed || gamePadStates[player.index].Buttons.LeftShoulder == ButtonState.Pressed
+                    if (keyboardState.IsKeyDown(Keys.X) || gamePadStates[player.index].Buttons.X == ButtonState.Pressed || gamePadStates[player.index].Buttons.RightShoulder == ButtonState.Pressed ||
+                        keyboardState.IsKeyDown(Keys.C) || gamePadStates[player.index].Buttons.Y == ButtonState.Pressed || gamePadStates[player.index].Buttons.LeftShoulder == ButtonState.Pressed
                     )
                     {
 
@@ -1202,7 +1202,7 @@ namespace Dragonflamehighschool
                         }
                     }
 
-                    if (keyboardState.IsKeyDown(Microsoft.Xna.Framework.Input.Keys.Z) || gamePadStates[player.index].Buttons.A == ButtonState.Pressed)
+                    if (keyboardState.IsKeyDown(Keys.Z) || gamePadStates[player.index].Buttons.A == ButtonState.Pressed)
                     {
                         if (player.pausef == 0 && player.dashkey == 0)
                         {
@@ -1217,7 +1217,7 @@ namespace Dragonflamehighschool
                             }
                         }
                     }
-                    else if (keyboardState.IsKeyDown(Microsoft.Xna.Framework.Input.Keys.X) || gamePadStates[player.index].Buttons.X == ButtonState.Pressed || gamePadStates[player.index].Buttons.RightShoulder == ButtonState.Pressed)
+                    else if (keyboardState.IsKeyDown(Keys.X) || gamePadStates[player.index].Buttons.X == ButtonState.Pressed || gamePadStates[player.index].Buttons.RightShoulder == ButtonState.Pressed)
                     {
                         if (player.pausef == 0 && player.changekey == 0)
                         {
@@ -1338,7 +1338,7 @@ namespace Dragonflamehighschool
                                 player.attackf = 1;
                                 player.attackframe = frame;
 
-                                if (!(!keyboardState.IsKeyDown(Microsoft.Xna.Framework.Input.Keys.Up) && gamePadStates[player.index].DPad.Up != ButtonState.Pressed && !(gamePadStates[player.index].ThumbSticks.Left.Y > 0)))
+                                if (!(!keyboardState.IsKeyDown(Keys.Up) && gamePadStates[player.index].DPad.Up != ButtonState.Pressed && !(gamePadStates[player.index].ThumbSticks.Left.Y > 0)))
                                 {
                                     // The upward air skill can be used once per jump because
                                     // wazacount must be 0. If still rising it adds 2 to g,
@@ -1378,7 +1378,7 @@ namespace Dragonflamehighschool
                             }
                         }
                     }
-                    else if (keyboardState.IsKeyDown(Microsoft.Xna.Framework.Input.Keys.C) || gamePadStates[player.index].Buttons.Y == ButtonState.Pressed || gamePadStates[player.index].Buttons.LeftShoulder == ButtonState.Pressed)
+                    else if (keyboardState.IsKeyDown(Keys.C) || gamePadStates[player.index].Buttons.Y == ButtonState.Pressed || gamePadStates[player.index].Buttons.LeftShoulder == ButtonState.Pressed)
                     {
                         if (player.pausef == 0 && player.changekey == 0)
                         {
@@ -1570,7 +1570,7 @@ namespace Dragonflamehighschool
                                 }
                                 else
                                 {
-                                    if (!(!keyboardState.IsKeyDown(Microsoft.Xna.Framework.Input.Keys.Down) && gamePadStates[player.index].DPad.Down != ButtonState.Pressed && !(gamePadStates[player.index].ThumbSticks.Left.Y < 0)))
+                                    if (!(!keyboardState.IsKeyDown(Keys.Down) && gamePadStates[player.index].DPad.Down != ButtonState.Pressed && !(gamePadStates[player.index].ThumbSticks.Left.Y < 0)))
                                     {
                                         if (player.skill1 == 1 && player.jumpf == 1 && player.g < 0)
                                         {
@@ -1578,7 +1578,7 @@ namespace Dragonflamehighschool
                                             player.attackframe = frame;
                                         }
                                     }
-                                    else if (!(!keyboardState.IsKeyDown(Microsoft.Xna.Framework.Input.Keys.Up) && gamePadStates[player.index].DPad.Up != ButtonState.Pressed && !(gamePadStates[player.index].ThumbSticks.Left.Y > 0)))
+                                    else if (!(!keyboardState.IsKeyDown(Keys.Up) && gamePadStates[player.index].DPad.Up != ButtonState.Pressed && !(gamePadStates[player.index].ThumbSticks.Left.Y > 0)))
                                     {
                                         if (player.skill3 == 1 && player.jumpf == 1 && player.wazacount == 0)
                                         {
@@ -1603,7 +1603,7 @@ namespace Dragonflamehighschool
                                         player.attackf = 8;
                                         player.attackframe = frame;
                                     }
-                                    else if ((keyboardState.IsKeyDown(Microsoft.Xna.Framework.Input.Keys.Right) || gamePadStates[player.index].DPad.Right == ButtonState.Pressed || gamePadStates[player.index].ThumbSticks.Left.X > 0) && player.dir == 1 || (keyboardState.IsKeyDown(Microsoft.Xna.Framework.Input.Keys.Left) || gamePadStates[player.index].DPad.Left == ButtonState.Pressed || gamePadStates[player.index].ThumbSticks.Left.X < 0) && player.dir == 2)
+                                    else if ((keyboardState.IsKeyDown(Keys.Right) || gamePadStates[player.index].DPad.Right == ButtonState.Pressed || gamePadStates[player.index].ThumbSticks.Left.X > 0) && player.dir == 1 || (keyboardState.IsKeyDown(Keys.Left) || gamePadStates[player.index].DPad.Left == ButtonState.Pressed || gamePadStates[player.index].ThumbSticks.Left.X < 0) && player.dir == 2)
                                     {
                                         if (player.skill5 == 1 && player.jumpf == 1 && player.g > 0)
                                         {
@@ -1637,7 +1637,7 @@ namespace Dragonflamehighschool
                         }
                     }
 
-                    if (keyboardState.IsKeyDown(Microsoft.Xna.Framework.Input.Keys.C) || gamePadStates[player.index].Buttons.Y == ButtonState.Pressed || gamePadStates[player.index].Buttons.LeftShoulder == ButtonState.Pressed)
+                    if (keyboardState.IsKeyDown(Keys.C) || gamePadStates[player.index].Buttons.Y == ButtonState.Pressed || gamePadStates[player.index].Buttons.LeftShoulder == ButtonState.Pressed)
                     {
                         // Charging needs changekey 1, meaning the button has been held since the
                         // press that set it, and attackf back to 0. So the charge builds only
@@ -1656,7 +1656,7 @@ namespace Dragonflamehighschool
                         }
                     }
 
-                    if (keyboardState.IsKeyDown(Microsoft.Xna.Framework.Input.Keys.X) || gamePadStates[player.index].Buttons.X == ButtonState.Pressed || gamePadStates[player.index].Buttons.RightShoulder == ButtonState.Pressed)
+                    if (keyboardState.IsKeyDown(Keys.X) || gamePadStates[player.index].Buttons.X == ButtonState.Pressed || gamePadStates[player.index].Buttons.RightShoulder == ButtonState.Pressed)
                     {
                         if (player.skill8 == 1 && player.pausef == 0 && player.changekey == 1 && player.jumpf == 0)
                         {
@@ -1676,7 +1676,7 @@ namespace Dragonflamehighschool
                         }
                     }
 
-                    if (!(!keyboardState.IsKeyDown(Microsoft.Xna.Framework.Input.Keys.Up) && gamePadStates[player.index].DPad.Up != ButtonState.Pressed && !(gamePadStates[player.index].ThumbSticks.Left.Y > 0)))
+                    if (!(!keyboardState.IsKeyDown(Keys.Up) && gamePadStates[player.index].DPad.Up != ButtonState.Pressed && !(gamePadStates[player.index].ThumbSticks.Left.Y > 0)))
                     {
                         if (player.state == 1 && player.pausef == 0 && player.attackf == 0 && player.jumpf == 0 && player.damagef == 0 && player.shagamif == 0 && player.floorf == 0)
                         {
@@ -1687,7 +1687,7 @@ namespace Dragonflamehighschool
                             player.runf = 1;
                         }
                     }
-                    else if (!(!keyboardState.IsKeyDown(Microsoft.Xna.Framework.Input.Keys.Down) && gamePadStates[player.index].DPad.Down != ButtonState.Pressed && !(gamePadStates[player.index].ThumbSticks.Left.Y < 0)))
+                    else if (!(!keyboardState.IsKeyDown(Keys.Down) && gamePadStates[player.index].DPad.Down != ButtonState.Pressed && !(gamePadStates[player.index].ThumbSticks.Left.Y < 0)))
                     {
                         if (player.state == 1 && player.pausef == 0 && player.attackf == 0 && player.jumpf == 0 && player.damagef == 0 && player.shagamif == 0 && player.floorf == 0)
                         {
@@ -1697,7 +1697,7 @@ namespace Dragonflamehighschool
                         }
                     }
 
-                    if (!(!keyboardState.IsKeyDown(Microsoft.Xna.Framework.Input.Keys.Right) && gamePadStates[player.index].DPad.Right != ButtonState.Pressed && !(gamePadStates[player.index].ThumbSticks.Left.X > 0)))
+                    if (!(!keyboardState.IsKeyDown(Keys.Right) && gamePadStates[player.index].DPad.Right != ButtonState.Pressed && !(gamePadStates[player.index].ThumbSticks.Left.X > 0)))
                     {
                         // Sideways speed is 3 on the ground and 2 in the air, or 3 during the spin
                         // (attackf 8). Facing changes only when not attacking, so an attack keeps
@@ -1726,7 +1726,7 @@ namespace Dragonflamehighschool
                             }
                         }
                     }
-                    else if (!(!keyboardState.IsKeyDown(Microsoft.Xna.Framework.Input.Keys.Left) && gamePadStates[player.index].DPad.Left != ButtonState.Pressed && !(gamePadStates[player.index].ThumbSticks.Left.X < 0)))
+                    else if (!(!keyboardState.IsKeyDown(Keys.Left) && gamePadStates[player.index].DPad.Left != ButtonState.Pressed && !(gamePadStates[player.index].ThumbSticks.Left.X < 0)))
                     {
                         if (player.state == 1 && player.pausef == 0 && player.attackf == 0 && player.damagef == 0 && player.shagamif == 0 && player.attackf != 9 || player.state == 1 && player.pausef == 0 && player.jumpf == 1 && player.attackf != 9 && player.damagef == 0 && player.shagamif == 0)
                         {
@@ -1756,7 +1756,7 @@ namespace Dragonflamehighschool
                     // Runs only when no direction is held on the keyboard, D-pad or left stick.
                     // Stopping the run animation here means letting go of every direction ends it,
                     // while holding any one direction keeps it going.
-                    if (!keyboardState.IsKeyDown(Microsoft.Xna.Framework.Input.Keys.Right) && gamePadStates[player.index].DPad.Right != ButtonState.Pressed && !(gamePadStates[player.index].ThumbSticks.Left.X > 0) && !keyboardState.IsKeyDown(Microsoft.Xna.Framework.Input.Keys.Left) && gamePadStates[player.index].DPad.Left != ButtonState.Pressed && !(gamePadStates[player.index].ThumbSticks.Left.X < 0) && !keyboardState.IsKeyDown(Microsoft.Xna.Framework.Input.Keys.Up) && gamePadStates[player.index].DPad.Up != ButtonState.Pressed && !(gamePadStates[player.index].ThumbSticks.Left.Y > 0) && !keyboardState.IsKeyDown(Microsoft.Xna.Framework.Input.Keys.Down) && gamePadStates[player.index].DPad.Down != ButtonState.Pressed && !(gamePadStates[player.index].ThumbSticks.Left.Y < 0))
+                    if (!keyboardState.IsKeyDown(Keys.Right) && gamePadStates[player.index].DPad.Right != ButtonState.Pressed && !(gamePadStates[player.index].ThumbSticks.Left.X > 0) && !keyboardState.IsKeyDown(Keys.Left) && gamePadStates[player.index].DPad.Left != ButtonState.Pressed && !(gamePadStates[player.index].ThumbSticks.Left.X < 0) && !keyboardState.IsKeyDown(Keys.Up) && gamePadStates[player.index].DPad.Up != ButtonState.Pressed && !(gamePadStates[player.index].ThumbSticks.Left.Y > 0) && !keyboardState.IsKeyDown(Keys.Down) && gamePadStates[player.index].DPad.Down != ButtonState.Pressed && !(gamePadStates[player.index].ThumbSticks.Left.Y < 0))
                     {
                         if (player.state == 1 && player.pausef == 0)
                         {
@@ -1764,7 +1764,7 @@ namespace Dragonflamehighschool
                         }
                     }
 
-                    if (keyboardState.IsKeyDown(Microsoft.Xna.Framework.Input.Keys.Enter) || gamePadStates[player.index].Buttons.Start == ButtonState.Pressed)
+                    if (keyboardState.IsKeyDown(Keys.Enter) || gamePadStates[player.index].Buttons.Start == ButtonState.Pressed)
                     {
                     }
                     else
@@ -1775,7 +1775,7 @@ namespace Dragonflamehighschool
                     // Opening the pause menu sets pausekey so the same Enter or Start press does
                     // not also choose an entry. It is blocked during a clear, a fade (alpha1 not
                     // 0) or a save (savedf not 0).
-                    if (keyboardState.IsKeyDown(Microsoft.Xna.Framework.Input.Keys.Enter) || gamePadStates[player.index].Buttons.Start == ButtonState.Pressed)
+                    if (keyboardState.IsKeyDown(Keys.Enter) || gamePadStates[player.index].Buttons.Start == ButtonState.Pressed)
                     {
                         if (player.pausef == 0 && player.pausekey == 0 && player.clearf == 0 && player.alpha1 == 0 && player.savedf == 0)
                         {
@@ -1794,7 +1794,7 @@ namespace Dragonflamehighschool
                         }
                     }
 
-                    if (keyboardState.IsKeyDown(Microsoft.Xna.Framework.Input.Keys.Enter) || gamePadStates[player.index].Buttons.Start == ButtonState.Pressed || keyboardState.IsKeyDown(Microsoft.Xna.Framework.Input.Keys.Z) || gamePadStates[player.index].Buttons.A == ButtonState.Pressed)
+                    if (keyboardState.IsKeyDown(Keys.Enter) || gamePadStates[player.index].Buttons.Start == ButtonState.Pressed || keyboardState.IsKeyDown(Keys.Z) || gamePadStates[player.index].Buttons.A == ButtonState.Pressed)
                     {
                         // Entries: 1 resume, 2 save and resume, 3 quit to title via clearf 3.
                         // pausekey and dashkey are set so the confirming press neither reopens
@@ -1901,7 +1901,7 @@ namespace Dragonflamehighschool
                         // 20, and stays within 1 to 3.
                         if (player.pauseframe - player.keyframe >= 15)
                         {
-                            if (!(!keyboardState.IsKeyDown(Microsoft.Xna.Framework.Input.Keys.Up) && gamePadStates[player.index].DPad.Up != ButtonState.Pressed && !(gamePadStates[player.index].ThumbSticks.Left.Y > 0 && gamePadStates[player.index].ThumbSticks.Left.X == 0)))
+                            if (!(!keyboardState.IsKeyDown(Keys.Up) && gamePadStates[player.index].DPad.Up != ButtonState.Pressed && !(gamePadStates[player.index].ThumbSticks.Left.Y > 0 && gamePadStates[player.index].ThumbSticks.Left.X == 0)))
                             {
                                 if (player.pauseno != 1 && player.pauseframe > 20)
                                 {
@@ -1911,7 +1911,7 @@ namespace Dragonflamehighschool
                                     soundBank.GetCue("cursor").Play();
                                 }
                             }
-                            else if (!(!keyboardState.IsKeyDown(Microsoft.Xna.Framework.Input.Keys.Down) && gamePadStates[player.index].DPad.Down != ButtonState.Pressed && !(gamePadStates[player.index].ThumbSticks.Left.Y < 0 && gamePadStates[player.index].ThumbSticks.Left.X == 0)))
+                            else if (!(!keyboardState.IsKeyDown(Keys.Down) && gamePadStates[player.index].DPad.Down != ButtonState.Pressed && !(gamePadStates[player.index].ThumbSticks.Left.Y < 0 && gamePadStates[player.index].ThumbSticks.Left.X == 0)))
                             {
                                 if (player.pauseno != 3 && player.pauseframe > 20)
                                 {
@@ -1928,7 +1928,7 @@ namespace Dragonflamehighschool
                 {
                     if (frame - player.keyframe >= 10)
                     {
-                        if (keyboardState.IsKeyDown(Microsoft.Xna.Framework.Input.Keys.V) || gamePadStates[player.index].Buttons.B == ButtonState.Pressed)
+                        if (keyboardState.IsKeyDown(Keys.V) || gamePadStates[player.index].Buttons.B == ButtonState.Pressed)
                         {
                         }
                         else
@@ -1939,7 +1939,7 @@ namespace Dragonflamehighschool
                         // Leaving a shop with B needs the B latch clear and more than 50 frames
                         // since the shop opened or the last purchase. Leaving restarts the stage
                         // track.
-                        if (keyboardState.IsKeyDown(Microsoft.Xna.Framework.Input.Keys.V) || gamePadStates[player.index].Buttons.B == ButtonState.Pressed)
+                        if (keyboardState.IsKeyDown(Keys.V) || gamePadStates[player.index].Buttons.B == ButtonState.Pressed)
                         {
                             if (player.Bkey == 0 && frame - player.shopframe > 50)
                             {
@@ -1992,7 +1992,7 @@ namespace Dragonflamehighschool
 
                         // Cursor limits by shop: shops 1, 3 and 4 have 5 entries, and shops 2 and
                         // 5 have 8. The last entry always leaves.
-                        if (!(!keyboardState.IsKeyDown(Microsoft.Xna.Framework.Input.Keys.Up) && gamePadStates[player.index].DPad.Up != ButtonState.Pressed && !(gamePadStates[player.index].ThumbSticks.Left.Y > 0 && gamePadStates[player.index].ThumbSticks.Left.X == 0)))
+                        if (!(!keyboardState.IsKeyDown(Keys.Up) && gamePadStates[player.index].DPad.Up != ButtonState.Pressed && !(gamePadStates[player.index].ThumbSticks.Left.Y > 0 && gamePadStates[player.index].ThumbSticks.Left.X == 0)))
                         {
                             if (player.shopmenuno != 1 && frame - player.shopframe > 50)
                             {
@@ -2001,7 +2001,7 @@ namespace Dragonflamehighschool
                                 soundBank.GetCue("cursor").Play();
                             }
                         }
-                        else if (!(!keyboardState.IsKeyDown(Microsoft.Xna.Framework.Input.Keys.Down) && gamePadStates[player.index].DPad.Down != ButtonState.Pressed && !(gamePadStates[player.index].ThumbSticks.Left.Y < 0 && gamePadStates[player.index].ThumbSticks.Left.X == 0)))
+                        else if (!(!keyboardState.IsKeyDown(Keys.Down) && gamePadStates[player.index].DPad.Down != ButtonState.Pressed && !(gamePadStates[player.index].ThumbSticks.Left.Y < 0 && gamePadStates[player.index].ThumbSticks.Left.X == 0)))
                         {
                             if (player.shopf == 1 && player.shopmenuno != 5 && frame - player.shopframe > 50)
                             {
@@ -2035,7 +2035,7 @@ namespace Dragonflamehighschool
                             }
                         }
 
-                        if (keyboardState.IsKeyDown(Microsoft.Xna.Framework.Input.Keys.Z) || gamePadStates[player.index].Buttons.A == ButtonState.Pressed)
+                        if (keyboardState.IsKeyDown(Keys.Z) || gamePadStates[player.index].Buttons.A == ButtonState.Pressed)
                         {
                         }
                         else
@@ -2043,7 +2043,7 @@ namespace Dragonflamehighschool
                             player.dashkey = 0;
                         }
 
-                        if (keyboardState.IsKeyDown(Microsoft.Xna.Framework.Input.Keys.Z) || gamePadStates[player.index].Buttons.A == ButtonState.Pressed)
+                        if (keyboardState.IsKeyDown(Keys.Z) || gamePadStates[player.index].Buttons.A == ButtonState.Pressed)
                         {
                             // A purchase needs a fresh Z press and more than 50 frames since the
                             // last one. Each successful buy resets shopframe, which stops one long
