@@ -148,7 +148,7 @@ namespace Dragonflamehighschool
                     {
                         owned = new int[] { player.skill5, player.skill6, player.skill7, player.skill8 };
                     }
-                    for (int i = 0; i < 4; i++)
+                    for (int i = 0; i < owned.Length; i++)
                     {
                         if (owned[i] == 1)
                         {

@@ -92,16 +92,16 @@ namespace Dragonflamehighschool
             {
                 player.x = MaxX;
 
-                int left = 0;
+                int alive = 0;
                 for (int i = 0; i < enemy.Length; i++)
                 {
                     if (enemy[i].state == 1)
                     {
-                        left++;
+                        alive++;
                     }
                 }
 
-                if (left == 0 && player.damagef == 0)
+                if (alive == 0 && player.damagef == 0)
                 {
                     player.clearf = 1;
                     player.clearframe = frame;
