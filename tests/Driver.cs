@@ -134,7 +134,7 @@ namespace Game.Tests
                 Until(() => P("startf") == 1, 5, Keys.Z);
                 Until(() => P("startf") == 0, 100);
             }
-            Until(() => (int)Field("frame") > 51 && P("alpha1") == 0, 300);
+            Until(() => Frame > 51 && P("alpha1") == 0, 300);
         }
 
         /// <summary>

@@ -141,7 +141,7 @@ namespace Game.Tests
                 // The stage after 17 ends the game: the ending story page, then the credits.
                 game.SetP("stage", 17);
                 game.SetP("clearf", 1);
-                game.SetP("clearframe", (int)game.Field("frame"));
+                game.SetP("clearframe", game.Frame);
                 game.Until(() => game.P("mode") == 2, 100);
                 Assert.Equal(2, game.P("storyf"));
                 game.Until(() => game.P("alpha") >= 255, 100);
